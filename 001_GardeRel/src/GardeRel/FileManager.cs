@@ -12,7 +12,7 @@ namespace GardeRel
         public static bool HasFile(string filename, string path, bool isTemporary = false)
         {
             // Joins with PathSeparator; the other overload then roots the result under
-            // DocumentsPath.
+            // DocumentsPath, or TempPath when isTemporary is true.
             return HasFile(path + StringTable.PathSeparator() + filename, isTemporary);
         }
 
@@ -82,7 +82,7 @@ namespace GardeRel
             path = FileUtils.RemoveFirstBarIfExists(path);
             // Always under DocumentsPath. Files directly inside the folder are kept.
             string fullpath = Path.Combine(ContentManager.DocumentsPath, path);
-            fullpath.Replace(StringTable.AltPathSeparator(), StringTable.PathSeparator());
+            fullpath = fullpath.Replace(StringTable.AltPathSeparator(), StringTable.PathSeparator());
             // Remove each folder inside the path specified
             foreach (string folder in Directory.GetDirectories(fullpath))
             {
@@ -94,8 +94,7 @@ namespace GardeRel
         public static bool HasFile(string path, bool isTemporary = false)
         {
             path = FileUtils.RemoveFirstBarIfExists(path);
-            // Always resolves under DocumentsPath, whatever isTemporary is.
-            path = Path.Combine(ContentManager.DocumentsPath, path);
+            path = Path.Combine(isTemporary ? ContentManager.TempPath : ContentManager.DocumentsPath, path);
             return File.Exists(path);
         }
 
@@ -114,9 +113,8 @@ namespace GardeRel
             try
             {
                 path = FileUtils.RemoveFirstBarIfExists(path);
-                // Always reads from DocumentsPath. A missing file leaves text empty, and empty
-                // text skips decoding.
-                path = Path.Combine(ContentManager.DocumentsPath, path, filename + StringTable.ExtensionSeparator() + ext);
+                // A missing file leaves text empty, and empty text skips decoding.
+                path = Path.Combine(isTemporary ? ContentManager.TempPath : ContentManager.DocumentsPath, path, filename + StringTable.ExtensionSeparator() + ext);
                 string text = string.Empty;
                 
                 if (File.Exists(path))
@@ -155,7 +153,7 @@ namespace GardeRel
 
                 if (!string.IsNullOrEmpty(path))
                 {
-                    path = Path.Combine(ContentManager.DocumentsPath, path);
+                    path = Path.Combine(isTemporary ? ContentManager.TempPath : ContentManager.DocumentsPath, path);
 
                     if (!Directory.Exists(path))
                     {
@@ -164,11 +162,11 @@ namespace GardeRel
                 }
                 else
                 {
-                    path = ContentManager.DocumentsPath;
+                    path = isTemporary ? ContentManager.TempPath : ContentManager.DocumentsPath;
                 }
 
                 // A filename containing separators names a nested file, so its folders are created
-                // first. This also creates DocumentsPath when it is missing.
+                // first. This also creates the root folder when it is missing.
                 if (filename.Contains(StringTable.PathSeparator()))
                 {
                     CheckPathfileHasFolder(Path.Combine(path, filename + StringTable.ExtensionSeparator() + ext));

@@ -62,7 +62,7 @@ namespace GardeRel
             }
             else
             {
-                var _filepath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), StringTable.BundledCsvFileName());
+                var _filepath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), StringTable.BundledCsvFileName().Replace(StringTable.AltPathSeparator(), StringTable.PathSeparator()));
                 csvFileText = File.ReadAllText(_filepath);
             }
             UpdateDictionary();
@@ -270,6 +270,7 @@ namespace GardeRel
                 }
                 textOutput += StringTable.NewLine();
             }
+            Console.Write(textOutput);
         }
 
         public static string[,] SplitCsvGrid(string csvText)
@@ -334,7 +335,7 @@ namespace GardeRel
 
         public string GetCurrentSystemLanguage()
         {
-            return GetLanguage(currentLanguage);
+            return GetLanguage(System.Globalization.CultureInfo.InstalledUICulture.ThreeLetterISOLanguageName);
         }
     }
 }

@@ -109,9 +109,9 @@ namespace Lib
             int i = 0;
             decimal dValue = value;
             // Math.Round on decimal rounds halves to even. For 1536, 1536/1024 = 1.5 rounds to 2,
-            // so the result is 1.5 with KbUnit. For 1024 the quotient is exactly 1, so it stays in
-            // BytesUnit. long.MaxValue stops at index 6, inside the table.
-            while (Math.Round(dValue / 1024) > 1)
+            // so the result is 1.5 with KbUnit. For 1024 the quotient is exactly 1, so the result
+            // is 1.0 with KbUnit. long.MaxValue stops at index 6, inside the table.
+            while (Math.Round(dValue / 1024) >= 1)
             {
                 dValue = dValue / 1024;
                 i++;
