@@ -31,10 +31,11 @@ namespace GardeRel.Tests
             using Process program = Process.Start(start);
             try
             {
-                string output = "";
-                while (!output.Contains("Press ENTER"))
+                string output = "", line = "";
+                while (line != null && !line.Contains("Press ENTER"))
                 {
-                    output += program.StandardOutput.ReadLine() + "\n";
+                    line = program.StandardOutput.ReadLine();
+                    output += line + "\n";
                 }
                 program.StandardInput.Write("x");
                 program.StandardInput.Flush();
