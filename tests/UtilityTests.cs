@@ -63,6 +63,11 @@ namespace GardeRel.Tests
             Assert.Equal("c", FileUtils.ReadFileInPath(folder, "named", "log"));
             Assert.Equal("", FileUtils.ReadFileInPath(folder, "missing", "log"));
             Assert.Empty(FileUtils.ReadFilesInPath(Path.Combine(Root, "missing")));
+            // With one file left, the count names the new file 1.txt, which must not be overwritten.
+            File.Delete(folder + "0.txt");
+            File.Delete(folder + "named.log");
+            FileUtils.WriteFilesInPath(folder, "third", "txt");
+            Assert.Equal(new[] { "second", "third" }, FileUtils.ReadFilesInPath(folder).OrderBy(line => line));
         }
 
         [Fact]

@@ -49,8 +49,8 @@ namespace Lib
 
         /// <summary>
         /// Names the new file after the number of files already in the folder, giving 0, 1, 2 and
-        /// so on. path must end with a separator. FileMode.Create truncates any existing file with
-        /// that name.
+        /// so on, and steps past numbers already taken so no existing file is truncated. path must
+        /// end with a separator.
         /// </summary>
         public static void WriteFilesInPath(string path, string value, string ext)
         {
@@ -62,6 +62,10 @@ namespace Lib
             else
             {
                 Directory.CreateDirectory(path);
+            }
+            while (File.Exists(path + numFiles.ToString() + StringTable.ExtensionSeparator() + ext))
+            {
+                numFiles++;
             }
             path = path + numFiles.ToString() + StringTable.ExtensionSeparator() + ext;
             using (FileStream fs = new FileStream(path, FileMode.Create))
