@@ -44,9 +44,8 @@ namespace GardeRel
             }
             else
             {
-                System.Globalization.CultureInfo ci = System.Globalization.CultureInfo.InstalledUICulture;
                 // Unrecognised three-letter codes map to DefaultLanguage.
-                ChangeLanguage(GetLanguage(ci.ThreeLetterISOLanguageName));
+                ChangeLanguage(GetCurrentSystemLanguage());
             }
 
             LoadCSV();
