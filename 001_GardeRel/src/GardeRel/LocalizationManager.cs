@@ -71,7 +71,7 @@ namespace GardeRel
         {
             string contents;
             int version;
-            if (GardeRel.FileManager.HasFile(versionHash + StringTable.VersionFileBase(), false))
+            if (GardeRel.FileManager.HasFile(versionHash + StringTable.VersionFileSuffix(), false))
             {
                 // Read with decoding because SaveCurrentVersion writes the value encrypted.
                 contents = GardeRel.FileManager.LoadTextFile(versionHash, string.Empty, true, false, StringTable.DataExtension());

@@ -72,13 +72,13 @@ namespace GardeRel
             if(limitCaracters < 1)
             {
                 // A 16-byte Guid encodes to 24 Base64 characters, the last two being padding.
-                return Convert.ToBase64String(Guid.NewGuid().ToByteArray()).Replace(StringTable.PathSeparator(), StringTable.Plus()).Replace(StringTable.Slash(), StringTable.Dash());
+                return Convert.ToBase64String(Guid.NewGuid().ToByteArray()).Replace(StringTable.PathSeparator(), StringTable.Underscore()).Replace(StringTable.Plus(), StringTable.Dash());
             }
             else
             {
                 // Truncation happens before the replacements. A limit above 24 throws
                 // ArgumentOutOfRangeException.
-                return Convert.ToBase64String(Guid.NewGuid().ToByteArray()).Substring(0, limitCaracters).Replace(StringTable.PathSeparator(), StringTable.Plus()).Replace(StringTable.Slash(), StringTable.Dash());
+                return Convert.ToBase64String(Guid.NewGuid().ToByteArray()).Substring(0, limitCaracters).Replace(StringTable.PathSeparator(), StringTable.Underscore()).Replace(StringTable.Plus(), StringTable.Dash());
             }
         }        
 

@@ -150,7 +150,7 @@ namespace Strings
             return DecodedCache[24] ?? Decode(24, 115, 34);
         }
 
-        public static string VersionFileBase()
+        public static string VersionFileSuffix()
         {
             return DecodedCache[25] ?? Decode(25, 149, 5);
         }
@@ -251,12 +251,12 @@ namespace Strings
             return DecodedCache[44] ?? Decode(44, 265, 2);
         }
 
-        public static string Plus()
+        public static string Underscore()
         {
             return DecodedCache[45] ?? Decode(45, 267, 1);
         }
 
-        public static string Slash()
+        public static string Plus()
         {
             return DecodedCache[46] ?? Decode(46, 268, 1);
         }
