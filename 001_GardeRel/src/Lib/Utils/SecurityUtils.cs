@@ -48,9 +48,7 @@ namespace Lib.Utils
             cs.Write(clearData, 0, clearData.Length);
             // Close flushes the final padded block. Reading ms before it would lose the tail.
             cs.Close();
-            byte[] encryptedData = ms.ToArray();
-
-            return encryptedData;
+            return ms.ToArray();
         }
 
         public static byte[] Decrypt(byte[] cipherData)
@@ -75,9 +73,7 @@ namespace Lib.Utils
             // throws CryptographicException here. LoadTextFile relies on that exception to fall
             // back.
             cs.Close();
-            byte[] decryptedData = ms.ToArray();
-
-            return decryptedData;
+            return ms.ToArray();
         }
 
         public static string EncryptBase64(string plainText)
