@@ -45,7 +45,7 @@ namespace GardeRel
         {
             // Seconds since the Unix epoch as a double. At 1000.25, seconds is 1000 and
             // microseconds is 250000. Two calls within the clock's resolution give the same ID.
-            double nowTimestamp = (DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0)).TotalMilliseconds / 1000;
+            double nowTimestamp = (DateTime.UtcNow - DateTime.UnixEpoch).TotalMilliseconds / 1000;
             int seconds = (int)Math.Floor(nowTimestamp);
             int microseconds = (int)((nowTimestamp - Math.Floor(nowTimestamp)) * 1000000);
 
