@@ -61,7 +61,7 @@ namespace GardeRel
             }
             else
             {
-                var _filepath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), StringTable.BundledCsvFileName().Replace(StringTable.AltPathSeparator(), StringTable.PathSeparator()));
+                var _filepath = Path.Combine(Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().Location), StringTable.BundledCsvPath().Replace(StringTable.AltPathSeparator(), StringTable.PathSeparator()));
                 csvFileText = File.ReadAllText(_filepath);
             }
             UpdateDictionary();

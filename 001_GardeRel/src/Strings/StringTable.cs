@@ -145,7 +145,7 @@ namespace Strings
             return DecodedCache[23] ?? Decode(23, 112, 3);
         }
 
-        public static string BundledCsvFileName()
+        public static string BundledCsvPath()
         {
             return DecodedCache[24] ?? Decode(24, 115, 34);
         }
